@@ -10,7 +10,7 @@ using System.Xml.Serialization;
 using NinjaTrader.NinjaScript.Indicators;
 using Brush = System.Windows.Media.Brush;
 using Brushes = System.Windows.Media.Brushes;
-using TextAlignment = NinjaTrader.Gui.Tools.TextAlignment;
+using TextAlignment = System.Windows.TextAlignment;
 
 namespace NinjaTrader.NinjaScript.DrawingTools
 {

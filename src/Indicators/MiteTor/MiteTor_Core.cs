@@ -15,6 +15,13 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
     }
 
     /// <summary>
+    /// One entry handed to an ILogSink.
+    /// </summary>
+    public class LogEntry
+    {
+    }
+
+    /// <summary>
     /// Error-code catalog. Grouped by rough domain:
     /// 1xxx environment/host, 2xxx payload, 3xxx cipher, 4xxx transport,
     /// 5xxx response.
