@@ -52,13 +52,13 @@ namespace NinjaTrader.Custom.Tests
         [Fact]
         public void FirstSnapshotListsOnlyThisIndicatorsTemplatesSorted()
         {
-            Write("beta.xml", "<NinjaTrader><Indicators><smartautofilter/></Indicators></NinjaTrader>");
-            Write("Alpha.xml", "<NinjaTrader><SmartAutoFilter Period=\"5\"/></NinjaTrader>");
+            Write("Beta.xml", "<NinjaTrader><Indicators><smartautofilter/></Indicators></NinjaTrader>");
+            Write("alpha.xml", "<NinjaTrader><SmartAutoFilter Period=\"5\"/></NinjaTrader>");
             Write("other.xml", "<NinjaTrader><OtherIndicator/></NinjaTrader>");
             Write("notes.xml", "not xml at all");
 
             using (Start())
-                AssertSnapshot("Alpha", "beta");
+                AssertSnapshot("alpha", "Beta");
         }
 
         [Fact]
