@@ -583,6 +583,13 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
                     Height = FinalHeight,
                     IsMaximized = (this.WindowState == WindowState.Maximized)
                 };
+                if (data.IsMaximized)
+                {
+                    // While maximized the Final values hold the maximized bounds; RestoreBounds
+                    // holds the normal ones that un-maximizing returns to.
+                    data.Left = RestoreBounds.Left; data.Top = RestoreBounds.Top;
+                    data.Width = RestoreBounds.Width; data.Height = RestoreBounds.Height;
+                }
 
                
 
@@ -636,12 +643,15 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
 
                 // OpenSubKey returns null when the key does not exist yet; the resulting exception
                 // is caught and turned into "{}", the same as a missing value.
-                object obj = GetKey().GetValue(name);
+                using (var regkey = GetKey())
+                {
+                    object obj = regkey.GetValue(name);
 
-                if (obj == null)
-                    return "{}";
-                else
-                    return obj.ToString();
+                    if (obj == null)
+                        return "{}";
+                    else
+                        return obj.ToString();
+                }
 
             }
             catch (Exception)

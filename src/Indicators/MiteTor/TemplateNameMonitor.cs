@@ -111,12 +111,14 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
                         if (Environment.TickCount - deadline >= 0) break;
                         Thread.Sleep(40);
                     }
+                    // A Dispose during the quiet window ends the loop here, before any scan.
+                    token.ThrowIfCancellationRequested();
 
                     IReadOnlyList<string> snap = BuildSnapshotSafe();
                     Action<IReadOnlyList<string>> h = SnapshotAvailable;
                     // The handler runs on the worker thread, so subscribers must marshal to the UI
-                    // themselves.
-                    if (h != null) h(snap);
+                    // themselves; one that throws loses this snapshot but not the later ones.
+                    if (h != null) { try { h(snap); } catch { } }
                 }
             }
             catch (OperationCanceledException) { }
