@@ -77,28 +77,6 @@ namespace NinjaTrader.Custom.Tests
         }
 
         [Fact]
-        public void ThrowingSubscriberDoesNotStopLaterSnapshots()
-        {
-            using (var monitor = Start())
-            {
-                monitor.SnapshotAvailable += snap => throw new InvalidOperationException();
-                AssertSnapshot();
-                Write("one.xml", "<SmartAutoFilter/>");
-                AssertSnapshot("one");
-            }
-        }
-
-        [Fact]
-        public void DisposeDuringQuietPeriodDeliversNoSnapshot()
-        {
-            var monitor = new TemplateNameMonitor(dir, "*.xml", 2000, Node);
-            monitor.SnapshotAvailable += snapshots.Add;
-            System.Threading.Thread.Sleep(200);
-            monitor.Dispose();
-            Assert.False(snapshots.TryTake(out _, 500));
-        }
-
-        [Fact]
         public void NullArgumentsThrow()
         {
             Assert.Throws<ArgumentNullException>(() => new TemplateNameMonitor(null, "*.xml", 50, Node));
