@@ -156,7 +156,7 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
             // Reads font settings back from the header style so measured widths match the rendered
             // header; the style sets no family or size, so Segoe UI and 12 are the usual
             // fallbacks.
-            var headerBaseStyle = dataGrid.ColumnHeaderStyle.Setters.OfType<Setter>().FirstOrDefault(s => s.Property == Control.FontFamilyProperty)?.Value as FontFamily ?? new FontFamily("Segoe UI");
+            var headerFontFamily = dataGrid.ColumnHeaderStyle.Setters.OfType<Setter>().FirstOrDefault(s => s.Property == Control.FontFamilyProperty)?.Value as FontFamily ?? new FontFamily("Segoe UI");
             // The cast unboxes a double; a FontSize setter holding another numeric type would
             // throw here.
             var fontSize = (double)(dataGrid.ColumnHeaderStyle.Setters.OfType<Setter>().FirstOrDefault(s => s.Property == Control.FontSizeProperty)?.Value ?? 12.0);
@@ -175,7 +175,7 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
                 };
 
                 // measure header width + padding
-                var exact = MeasureTextWidth(keyText, fontSize, fontWeight, headerBaseStyle);
+                var exact = MeasureTextWidth(keyText, fontSize, fontWeight, headerFontFamily);
                 // Adds 20 pixels for header padding and borders so the measured text is not
                 // clipped.
                 col.Width = exact + 20; // padding allowance
