@@ -420,7 +420,7 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
         string FileName;
    
         //declare variable for registry operation.
-        const string DbPath = @"SOFTWARE\TF\FastScalpingAITFLAB";
+        const string RegistryPath = @"SOFTWARE\TF\FastScalpingAITFLAB";
 
         // Store the final geometry
         public double FinalLeft { get; private set; }
@@ -615,7 +615,7 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
             try
             {
                 // Create or open the subkey
-                var regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(DbPath);
+                var regkey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(RegistryPath);
                 if (regkey != null)
                 {
                     regkey.SetValue(name, value, Microsoft.Win32.RegistryValueKind.String);
@@ -631,7 +631,7 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
         /// <summary>Opens the registry key that holds the saved window data.</summary>
         public static Microsoft.Win32.RegistryKey GetKey()
         {
-            return Microsoft.Win32.Registry.CurrentUser.OpenSubKey(DbPath);
+            return Microsoft.Win32.Registry.CurrentUser.OpenSubKey(RegistryPath);
         }
 
 
@@ -817,12 +817,12 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
 
     public static class ExtentionAutoFilter
     {
-        public static SharpDX.Vector2 GetFixPointFastScalpingAITFLAB(this System.Windows.Point ctx, ChartControl chart)
+        public static SharpDX.Vector2 GetFixPointFastScalpingAITFLAB(this System.Windows.Point point, ChartControl chart)
         {
             // Converts the WPF point into chart pixel coordinates, rounded to whole pixels, before
             // building the SharpDX vector.
-            int xInt = ctx.X.ConvertToHorizontalPixels(chart);
-            int yInt = ctx.Y.ConvertToVerticalPixels(chart);
+            int xInt = point.X.ConvertToHorizontalPixels(chart);
+            int yInt = point.Y.ConvertToVerticalPixels(chart);
             return new SharpDX.Vector2(xInt, yInt);
         }
     }
