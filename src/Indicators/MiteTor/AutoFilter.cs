@@ -417,7 +417,7 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
         private readonly TF_Fast_Scalping_AI_TORDENEX Indicator;
        private TabControl tabControl;
         private AutoFilterPage customTabPage;
-        string FileName;
+        string RegistryValueName;
    
         //declare variable for registry operation.
         const string RegistryPath = @"SOFTWARE\TF\FastScalpingAITFLAB";
@@ -433,14 +433,14 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
 
 
         public AutoFilterNTWindow(
-            TF_Fast_Scalping_AI_TORDENEX indicator,string fileName)
+            TF_Fast_Scalping_AI_TORDENEX indicator,string registryValueName)
         {
             Indicator = indicator;
 
             Caption = "Smart AutoFilter Window";
-            FileName = fileName;
+            RegistryValueName = registryValueName;
 
-            string Data = ReadData(FileName);
+            string Data = ReadData(RegistryValueName);
             // "{}" is what ReadData returns when nothing is stored or the read fails, so it stands
             // for no saved geometry.
             if (Data != "{}")
@@ -593,11 +593,11 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
 
                
 
-                // Geometry is stored as a JSON string under the value name given by FileName, so
-                // each file name keeps its own saved position.
+                // Geometry is stored as a JSON string under RegistryValueName, so each such name
+                // keeps its own saved position.
                 var result = ToJson(data);
                 // Save to registry
-                SaveData(FileName, result);
+                SaveData(RegistryValueName, result);
 
                
                 // Allow closing
