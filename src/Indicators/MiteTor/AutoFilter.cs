@@ -165,10 +165,8 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
             // Multi-value converter (MetricType rule + thousands)
             var converter = new MetricFormatMultiConverter();
 
-            foreach (var key in filterNames)
+            foreach (var keyText in filterNames)
             {
-                var keyText = key.ToString();
-
                 var col = new DataGridTemplateColumn
                 {
                     Header = keyText
@@ -291,10 +289,6 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
                 // numeric values per filter key (actual numbers; no strings)
                 foreach (var filterName in filterNames)
                 {
-                    // Must match the header text built in BuildColumns, because both the cell
-                    // binding and the CSV export look values up by this string.
-                    var keyText = filterName.ToString(); // header uses ToString()
-
                     double val = 0.0;
                     if (dict != null && dict.TryGetValue(filterName, out var afItem) && afItem != null)
                     {
@@ -309,13 +303,12 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
                         }
                     }
 
-                    // Filter keys are unique in the dictionary, but two keys could share the same
-                    // ToString text; the last one then wins instead of Add throwing on a
-                    // duplicate.
-                    if (!row.Values.ContainsKey(keyText))
-                        row.Values.Add(keyText, val);
+                    // Keyed by the filter name, which is also the header text built in BuildColumns,
+                    // because both the cell binding and the CSV export look values up by it.
+                    if (!row.Values.ContainsKey(filterName))
+                        row.Values.Add(filterName, val);
                     else
-                        row.Values[keyText] = val;
+                        row.Values[filterName] = val;
                 }
 
                 Rows.Add(row);
