@@ -114,11 +114,11 @@ namespace NinjaTrader.NinjaScript.Indicators.MiteTor
                     // A Dispose during the quiet window ends the loop here, before any scan.
                     token.ThrowIfCancellationRequested();
 
-                    IReadOnlyList<string> snap = BuildSnapshotSafe();
-                    Action<IReadOnlyList<string>> h = SnapshotAvailable;
+                    IReadOnlyList<string> snapshot = BuildSnapshotSafe();
+                    Action<IReadOnlyList<string>> handler = SnapshotAvailable;
                     // The handler runs on the worker thread, so subscribers must marshal to the UI
                     // themselves; one that throws loses this snapshot but not the later ones.
-                    if (h != null) { try { h(snap); } catch { } }
+                    if (handler != null) { try { handler(snapshot); } catch { } }
                 }
             }
             catch (OperationCanceledException) { }
